@@ -129,12 +129,8 @@ namespace Plugin {
         [Obsolete("Необходимо избавится от применения.")]
         public static Resto.Front.Api.IPluginIntegrationService? Integration       => _container?.Resolve<Resto.Front.Api.IPluginIntegrationService>();
 
-        /// <summary>
-        /// The parameter name begins with a Cyrillic letter, so it is not the same identifier as
-        /// the Latin "container".
-        /// </summary>
-        public static void SetContainer(IContainer сontainer) {
-            _container = сontainer;
+        public static void SetContainer(IContainer container) {
+            _container = container;
         }
     }
 }
