@@ -36,8 +36,7 @@ namespace Plugin.App.EventsHandlers {
         /// </summary>
         private void OnTestButtonCallBack((IViewManager, IReceiptPrinter) arg) {
             try {
-                // printer is deconstructed but not used.
-                var (viewManager, printer) = arg;
+                var (viewManager, _) = arg;
 
                 viewManager.ShowClosePopup("Test title", "Test message");
             }
